@@ -1,0 +1,40 @@
+using System;
+using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Core.Data.Enums;
+using IS.DaldeNia.Platform.Core.Data;
+using IS.DaldeNia.Platform.BLL;
+using IS.DaldeNia.Platform.BLL.Common;
+using IS.DaldeNia.Platform.BLL.Infrastructure;
+using IS.DaldeNia.Platform.DAL.Common;
+using IS.DaldeNia.BLL.AdministrativeViolation.Prescription.Interfaces;
+
+namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription.Violation
+{
+    internal class ViolationValidPrepareStrategyFactory: IViolationValidPrepareStrategyFactory
+    {
+        private readonly Lazy<AttractionViolationValidPrepareStrategy> _attractionStrategy;
+        private readonly Lazy<CarViolationValidPrepareStrategy> _carStrategy;
+        private readonly Lazy<EquipmentViolationValidPrepareStrategy> _equipStrategy;
+
+        public ViolationValidPrepareStrategyFactory(UnitOfWorkBase uow)
+        {
+            _attractionStrategy = new Lazy<AttractionViolationValidPrepareStrategy>(() =>  new AttractionViolationValidPrepareStrategy(uow));
+            _carStrategy = new Lazy<CarViolationValidPrepareStrategy>(() =>  new CarViolationValidPrepareStrategy(uow));
+            _equipStrategy = new Lazy<EquipmentViolationValidPrepareStrategy>(() =>  new EquipmentViolationValidPrepareStrategy(uow));
+        }
+
+        public IValidPrepareStrategy GetStrategy(PrescriptionObjectViolation item)
+        {
+            switch((TypeMachineryEnum)item?.TypeMachinery_Id.Value)
+            {
+                case TypeMachineryEnum.Attraction:
+                    return _attractionStrategy.Value;
+                case TypeMachineryEnum.Car:
+                    return _carStrategy.Value;
+                case TypeMachineryEnum.Equipment:
+                    return _equipStrategy.Value;
+                default: throw new Exception("Неподдерживаемый тип нарушения");
+            }
+        }
+    }
+}

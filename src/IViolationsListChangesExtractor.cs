@@ -1,0 +1,12 @@
+using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Platform.BLL.Param;
+using IS.DaldeNia.Core.Data.Infrastructure;
+
+
+namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription
+{
+    public interface IViolationsListChangesExtractor
+    {
+        ViolationsListChanges Extract(QueryParamDeserialize queryParamDeserialize);
+    }
+}
