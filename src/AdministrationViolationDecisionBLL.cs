@@ -7,8 +7,6 @@ using IS.DaldeNia.Platform.BLL.Param;
 using IS.DaldeNia.Platform.Common;
 using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
 using IS.DaldeNia.Platform.DAL.Common;
-using IS.DaldeNia.Platform.Core.Data.Infrastructure;
-using IS.DaldeNia.Platform.Core.DI;
 using IS.DaldeNia.Platform.BLL.Interface;
 
 namespace IS.DaldeNia.BLL.AdministrativeViolation.Interface

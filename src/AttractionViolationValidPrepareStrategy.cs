@@ -8,7 +8,6 @@ using IS.DaldeNia.Platform.BLL;
 using IS.DaldeNia.Platform.BLL.Common;
 using IS.DaldeNia.Platform.BLL.Infrastructure;
 using IS.DaldeNia.Platform.DAL.Common;
-using IS.DaldeNia.Core.Data.Infrastructure;
 
 
 namespace IS.DaldeNia.BLL.AdministrativeViolation.Admonishment.Violation

@@ -6,7 +6,6 @@ using IS.DaldeNia.Platform.BLL.Infrastructure;
 using IS.DaldeNia.Platform.BLL.Param;
 using IS.DaldeNia.Platform.Core.Data.Enum;
 using IS.DaldeNia.Platform.DAL.Common;
-using IS.DaldeNia.Core.Data.Infrastructure;
 
 
 namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription

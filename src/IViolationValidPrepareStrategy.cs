@@ -1,7 +1,6 @@
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Platform.BLL.Common;
 using IS.DaldeNia.Platform.BLL.Infrastructure;
-using IS.DaldeNia.Core.Data.Infrastructure;
 
 namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription.Violation
 {

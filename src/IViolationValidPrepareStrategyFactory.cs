@@ -1,5 +1,4 @@
 using IS.DaldeNia.Core.Data;
-using IS.DaldeNia.Core.Data.Infrastructure;
 
 namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription.Violation
 {

@@ -1,6 +1,5 @@
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Platform.BLL.Param;
-using IS.DaldeNia.Core.Data.Infrastructure;
 
 
 namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription

@@ -1,9 +1,7 @@
 namespace IS.DaldeNia.BLL.AdministrativeViolation
 {
     using IS.DaldeNia.Core.Data;
-    using IS.DaldeNia.Core.Data.Domain.AdministrativeViolation;
     using IS.DaldeNia.Core.Data.Domain.AdministrativeViolation.Views;
-    using IS.DaldeNia.Core.Data.Interface.Report;
     using IS.DaldeNia.DAL.AdministrativeViolation;
     using IS.DaldeNia.Platform.Core.Data;
     using IS.DaldeNia.Platform.DAL.Common;

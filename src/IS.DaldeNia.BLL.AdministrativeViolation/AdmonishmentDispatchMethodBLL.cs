@@ -6,7 +6,6 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation
     using IS.DaldeNia.Platform.BLL.Common;
     using IS.DaldeNia.Platform.BLL.GetItemStrategy.Interface;
     using IS.DaldeNia.Platform.BLL.Infrastructure;
-    using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
     using IS.DaldeNia.Platform.BLL.Param;
     using IS.DaldeNia.Platform.BLL.Validate;
     using IS.DaldeNia.Platform.Core.Data;

@@ -11,7 +11,6 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation
     using IS.DaldeNia.Platform.BLL.CreateItemStrategy.CreateParamTypes.Interface;
     using IS.DaldeNia.Platform.BLL.GetItemStrategy.Interface;
     using IS.DaldeNia.Platform.BLL.Infrastructure;
-    using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
     using IS.DaldeNia.Platform.BLL.Param;
     using IS.DaldeNia.Platform.BLL.Validate;
     using IS.DaldeNia.Platform.Core.Data;

@@ -4,7 +4,6 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation
     using IS.DaldeNia.DAL.AdministrativeViolation;
     using IS.DaldeNia.Platform.BLL;
     using IS.DaldeNia.Platform.BLL.Infrastructure;
-    using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
     using IS.DaldeNia.Platform.Core.Data;
     using IS.DaldeNia.Platform.Core.Data.Domain.Common;
     using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;

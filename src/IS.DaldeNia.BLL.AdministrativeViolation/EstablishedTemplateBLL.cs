@@ -5,17 +5,11 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation
     using IS.DaldeNia.Platform.BLL;
     using IS.DaldeNia.Platform.BLL.Common;
     using IS.DaldeNia.Platform.BLL.Infrastructure;
-    using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
     using IS.DaldeNia.Platform.BLL.Param;
     using IS.DaldeNia.Platform.BLL.Validate;
     using IS.DaldeNia.Platform.Core.Data;
-    using IS.DaldeNia.Platform.Core.Data.Domain.Document;
-    using IS.DaldeNia.Platform.Core.Data.Domain.Operator;
     using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
-    using IS.DaldeNia.Platform.Core.Data.Interface.Model;
-    using IS.DaldeNia.Platform.Core.Data.Interface.UnitOfWork;
     using IS.DaldeNia.Platform.DAL.Common;
-    using IS.DaldeNia.Platform.DAL.Common.Transaction.UnitOfWorkProvider;
     using System;
     using System.Collections.Generic;
 

@@ -1,9 +1,7 @@
-using Core.Data.Infrastructure.Enum;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.DAL.AdministrativeViolation;
 using IS.DaldeNia.Platform.BLL;
 using IS.DaldeNia.Platform.BLL.Common;
-using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
 using IS.DaldeNia.Platform.BLL.Param;
 using IS.DaldeNia.Platform.BLL.Validate;
 using IS.DaldeNia.Platform.Core.Data;

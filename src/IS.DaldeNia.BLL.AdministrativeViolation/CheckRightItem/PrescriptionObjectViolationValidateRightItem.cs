@@ -1,4 +1,3 @@
-using Core.Data.Infrastructure.Enum;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Platform.BLL.Interface;
 using IS.DaldeNia.Platform.BLL.Validate;

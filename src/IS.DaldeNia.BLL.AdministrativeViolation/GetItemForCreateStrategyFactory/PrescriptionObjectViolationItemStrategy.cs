@@ -14,6 +14,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.GetItemForCreateStrategyFactor
 
         public PrescriptionObjectViolationItemStrategy(UnitOfWorkBase uow, ICreateParam createParam) : base(uow, createParam)
         {
+            _prescrDao = new Platform.BLL.GetDAOFactory(uow).GetDAO<DAL.AdministrativeViolation.AdministrativePrescriptionDAO, IAbstractDAO<AdministrativePrescription>>();
         }
 
         public override PrescriptionObjectViolation Get()

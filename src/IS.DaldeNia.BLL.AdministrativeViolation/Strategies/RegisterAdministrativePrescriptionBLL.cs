@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using IS.DaldeNia.BLL.AdministrativeViolation;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Platform.BLL;
-using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
 using IS.DaldeNia.DAL.AdministrativeViolation;

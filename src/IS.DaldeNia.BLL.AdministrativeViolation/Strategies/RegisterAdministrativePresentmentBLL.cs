@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using IS.DaldeNia.BLL.AdministrativeViolation;
 using IS.DaldeNia.Core.Data;
-using IS.DaldeNia.Core.Data.Enum;
 using IS.DaldeNia.DAL.AdministrativeViolation;
 using IS.DaldeNia.Platform.BLL;
 using IS.DaldeNia.Platform.BLL.Infrastructure;
-using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
 using IS.DaldeNia.Platform.BLL.Param;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;

@@ -7,7 +7,6 @@ using IS.DaldeNia.Platform.BLL;
 using IS.DaldeNia.Platform.BLL.Common;
 using IS.DaldeNia.Platform.BLL.Infrastructure;
 using IS.DaldeNia.Platform.DAL.Common;
-using IS.DaldeNia.BLL.AdministrativeViolation.Prescription.Interfaces;
 using IS.DaldeNia.DAL.Attraction;
 using IS.DaldeNia.DAL.Registration;
 using IS.DaldeNia.DAL.Equipment;

@@ -6,7 +6,6 @@ using IS.DaldeNia.Platform.BLL;
 using IS.DaldeNia.Platform.BLL.Common;
 using IS.DaldeNia.Platform.BLL.Infrastructure;
 using IS.DaldeNia.Platform.DAL.Common;
-using IS.DaldeNia.BLL.AdministrativeViolation.Prescription.Interfaces;
 
 namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription.Violation
 {

@@ -11,7 +11,6 @@ using IS.DaldeNia.Platform.BLL.Param;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Enum;
 using IS.DaldeNia.Platform.DAL.Common;
-using IS.DaldeNia.Platform.DAL.Interface;
 
 namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription
 {

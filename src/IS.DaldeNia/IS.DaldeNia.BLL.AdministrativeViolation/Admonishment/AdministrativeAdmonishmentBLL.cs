@@ -1,4 +1,3 @@
-using Core.Data.Infrastructure.Enum;
 using IS.DaldeNia.BLL.AdministrativeViolation.GetItemForCreateStrategyFactory;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.AdministrativeViolation;
@@ -7,7 +6,6 @@ using IS.DaldeNia.Platform.BLL;
 using IS.DaldeNia.Platform.BLL.CreateItemStrategy;
 using IS.DaldeNia.Platform.BLL.CreateItemStrategy.CreateParamTypes.Interface;
 using IS.DaldeNia.Platform.BLL.Infrastructure;
-using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
 using IS.DaldeNia.Platform.BLL.Param;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Consts;

@@ -3,8 +3,6 @@ using IS.DaldeNia.BLL.AdministrativeViolation;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.DAL.AdministrativeViolation;
 using IS.DaldeNia.Platform.BLL;
-using IS.DaldeNia.Platform.BLL.CreateItemStrategy.GetNewItemStrategy;
-using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
 using IS.DaldeNia.Platform.BLL.Param;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Enum;

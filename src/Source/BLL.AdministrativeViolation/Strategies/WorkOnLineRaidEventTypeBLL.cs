@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using IS.DaldeNia.BLL.AdministrativeViolation;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Platform.BLL;
-using IS.DaldeNia.Platform.BLL.CreateItemStrategy.GetNewItemStrategy;
-using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.DAL.Common;
 using IS.DaldeNia.DAL.Operation;

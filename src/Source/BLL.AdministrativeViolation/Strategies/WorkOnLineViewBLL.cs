@@ -3,7 +3,6 @@ using IS.DaldeNia.Core.Data.Domain.WorkOnLine.Views;
 using IS.DaldeNia.DAL.AdministrativeViolation;
 using IS.DaldeNia.Platform.BLL;
 using IS.DaldeNia.Platform.BLL.Infrastructure;
-using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
 

@@ -1,13 +1,10 @@
 using IS.DaldeNia.BLL.AdministrativeViolation.Prescription.Validation.Interfaces;
-using IS.DaldeNia.BLL.NSI;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Core.Data.Consts;
 using IS.DaldeNia.DAL.NSI;
 using IS.DaldeNia.Platform.BLL;
 using IS.DaldeNia.Platform.BLL.Common;
-using IS.DaldeNia.Platform.BLL.Consts;
 using IS.DaldeNia.Platform.BLL.Param;
-using IS.DaldeNia.Platform.Common.Consts.Implementations;
 using IS.DaldeNia.Platform.Core.Data.Enum;
 using System;
 using System.Diagnostics;

@@ -1,14 +1,12 @@
 using System;
 using System.Linq;
-using IS.DaldeNia.BLL.Attraction;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Core.Data.Consts;
 using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.AdministrativeViolation;
-using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.Equipment;
-using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.NSI;
 using IS.DaldeNia.DAL.AdministrativeViolation;
 using IS.DaldeNia.DAL.NSI;
 using IS.DaldeNia.Platform.BLL.Infrastructure;
+using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Consts;
 using IS.DaldeNia.Platform.Core.Data.Enum;
 

@@ -1,4 +1,3 @@
-using Core.Data.Infrastructure.Enum;
 using IS.DaldeNia.BLL.AdministrativeViolation.CheckRightItem;
 using IS.DaldeNia.BLL.AdministrativeViolation.GetItemForCreateStrategyFactory;
 using IS.DaldeNia.Core.Data;
@@ -9,7 +8,6 @@ using IS.DaldeNia.Platform.BLL.Common;
 using IS.DaldeNia.Platform.BLL.CreateItemStrategy;
 using IS.DaldeNia.Platform.BLL.CreateItemStrategy.CreateParamTypes.Interface;
 using IS.DaldeNia.Platform.BLL.Infrastructure;
-using IS.DaldeNia.Platform.BLL.Infrastructure.Enum;
 using IS.DaldeNia.Platform.BLL.Param;
 using IS.DaldeNia.Platform.BLL.Validate;
 using IS.DaldeNia.Platform.Core.Data;
