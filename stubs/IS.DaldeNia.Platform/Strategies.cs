@@ -104,14 +104,14 @@ namespace IS.DaldeNia.Platform.BLL.GetItemStrategy.Interface
 namespace IS.DaldeNia.Platform.BLL.GetItemStrategy
 {
     /// <summary>
-    /// Добавление: сохраняется сама присланная запись
+    /// Стратегия получения записи, которая будет сохранена, над DAO записей
     /// </summary>
-    public class AddItemStrategy<T> : IGetItemStrategy<T> where T : Entity
+    public abstract class ItemStrategy<T> : IGetItemStrategy<T> where T : Entity
     {
         protected readonly IAbstractDAO<T> dao;
         protected readonly UnitOfWorkBase uow;
 
-        public AddItemStrategy(IAbstractDAO<T> dao, UnitOfWorkBase uow)
+        protected ItemStrategy(IAbstractDAO<T> dao, UnitOfWorkBase uow)
         {
             this.dao = dao;
             this.uow = uow;
@@ -122,7 +122,19 @@ namespace IS.DaldeNia.Platform.BLL.GetItemStrategy
             return CreateItem(item);
         }
 
-        protected virtual T CreateItem(T item)
+        protected abstract T CreateItem(T item);
+    }
+
+    /// <summary>
+    /// Добавление: сохраняется сама присланная запись
+    /// </summary>
+    public class AddItemStrategy<T> : ItemStrategy<T> where T : Entity
+    {
+        public AddItemStrategy(IAbstractDAO<T> dao, UnitOfWorkBase uow) : base(dao, uow)
+        {
+        }
+
+        protected override T CreateItem(T item)
         {
             return item;
         }
@@ -131,23 +143,13 @@ namespace IS.DaldeNia.Platform.BLL.GetItemStrategy
     /// <summary>
     /// Изменение: в хранимую запись переносятся присланные скалярные и строковые свойства, без ссылок и коллекций
     /// </summary>
-    public class EditItemStrategy<T> : IGetItemStrategy<T> where T : Entity
+    public class EditItemStrategy<T> : ItemStrategy<T> where T : Entity
     {
-        protected readonly IAbstractDAO<T> dao;
-        protected readonly UnitOfWorkBase uow;
-
-        public EditItemStrategy(IAbstractDAO<T> dao, UnitOfWorkBase uow)
+        public EditItemStrategy(IAbstractDAO<T> dao, UnitOfWorkBase uow) : base(dao, uow)
         {
-            this.dao = dao;
-            this.uow = uow;
         }
 
-        public T GetItem(T item)
-        {
-            return CreateItem(item);
-        }
-
-        protected virtual T CreateItem(T item)
+        protected override T CreateItem(T item)
         {
             var stored = dao.GetById(item.Id);
             foreach (var property in typeof(T).GetProperties().Where(x => x.CanWrite && x.Name != nameof(Entity.Id) && IsScalar(x.PropertyType)))
