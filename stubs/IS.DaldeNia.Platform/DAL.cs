@@ -14,6 +14,8 @@ namespace IS.DaldeNia.Platform.DAL.Common
     /// <summary>
     /// Единица работы: сущности в памяти, по списку на тип, как карта идентичности.
     /// Commit запоминает состояние хранимых сущностей, Rollback его возвращает.
+    /// При Commit хранимая сущность, ссылающаяся на другую хранимую (X рядом с X_Id; присланный экземпляр
+    /// только с Id означает хранимый с этим Id), встаёт в коллекцию своего типа у той сущности, как при чтении из базы.
     /// </summary>
     public class UnitOfWorkBase
     {
@@ -73,7 +75,17 @@ namespace IS.DaldeNia.Platform.DAL.Common
                 var properties = Properties(stored.GetType());
                 foreach (var idProperty in properties.Where(x => x.Name.EndsWith("_Id")))
                 {
-                    var reference = properties.FirstOrDefault(x => x.Name + "_Id" == idProperty.Name)?.GetValue(stored) as Entity;
+                    var referenceProperty = properties.FirstOrDefault(x => x.Name + "_Id" == idProperty.Name);
+                    var reference = referenceProperty?.GetValue(stored) as Entity;
+                    var storedReference = reference == null ? null : Set(reference.GetType()).FirstOrDefault(x => x.Id == reference.Id);
+                    if (storedReference != null)
+                    {
+                        referenceProperty.SetValue(stored, storedReference);
+                        foreach (var collection in Properties(storedReference.GetType()).Where(x => ElementType(x)?.IsInstanceOfType(stored) == true))
+                        {
+                            CollectionType(collection).GetMethod("Add").Invoke(collection.GetValue(storedReference), new object[] { stored });
+                        }
+                    }
                     if (reference != null)
                     {
                         idProperty.SetValue(stored, reference.Id);

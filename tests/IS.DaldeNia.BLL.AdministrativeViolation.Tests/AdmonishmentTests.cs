@@ -86,6 +86,28 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Tests
         }
 
         [Fact]
+        public void ViolationPostedOnItsOwnStandsInAdmonishmentListThenChangesAndDeletesThroughIt()
+        {
+            var admonishment = Store(new AdministrativeAdmonishment());
+            var violation = new AdmonishmentObjectViolation { AdministrativeAdmonishment = new AdministrativeAdmonishment { Id = admonishment.Id }, TypeMachinery_Id = 1, Car_Id = car.Id, Mark = "ГАЗ" };
+            violation.ViolationType.Add(new ViolationType { Id = 1 });
+
+            Assert.True(new AdmonishmentObjectViolationBLL(rights, uow).SaveWithPrepareItem(violation, ExecuteType.ToAdd, new QueryParamDeserialize(""), Validate).IsSaved);
+            Assert.Same(admonishment, violation.AdministrativeAdmonishment);
+            Assert.Same(violation, admonishment.AdmonishmentObjectViolation.Single());
+
+            var json = "{\"UpdatedViolations\": [{\"Id\": " + violation.Id + ", \"ViolationType\": [{\"Id\": 4}]}]}";
+            var result = Bll.SaveWithPrepareItem(admonishment, ExecuteType.ToSave, new QueryParamDeserialize(json), Validate);
+            Assert.True(result.IsSaved, result.Message);
+            Assert.Equal(4, violation.ViolationType.Single().Id);
+
+            result = Bll.SaveWithPrepareItem(admonishment, ExecuteType.ToSave, new QueryParamDeserialize("{\"DeletedViolations\": [{\"Id\": " + violation.Id + "}]}"), Validate);
+            Assert.True(result.IsSaved, result.Message);
+            Assert.Empty(admonishment.AdmonishmentObjectViolation);
+            Assert.Empty(uow.Items<AdmonishmentObjectViolation>());
+        }
+
+        [Fact]
         public void ViolationObjectFormAndValidationByTypeAndRights()
         {
             var admonishment = Store(new AdministrativeAdmonishment { Inspectorate_Id = 9 });

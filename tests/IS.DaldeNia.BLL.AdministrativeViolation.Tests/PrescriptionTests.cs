@@ -131,6 +131,30 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Tests
         }
 
         [Fact]
+        public void ViolationSavedOnItsOwnStandsInPrescriptionListThenChangesAndDeletesThroughIt()
+        {
+            var saved = (AdministrativePrescription)Save(CreateForm(), ExecuteType.ToAdd, Updated(CarViolation())).Item;
+            var bll = new PrescriptionObjectViolationBLL(rights, uow);
+            var violation = bll.GetItemForCreate(new PrescriptionObjectViolationCreateParam { AdministrativePrescription_Id = saved.Id, TypeMachinery_Id = 1 });
+            violation.Car_Id = car.Id;
+            violation.Mark = "КАМАЗ";
+            violation.ViolationType.Add(new ViolationType { Id = 1 });
+
+            Assert.True(bll.SaveWithPrepareItem(violation, ExecuteType.ToAdd, new QueryParamDeserialize(""), new BaseParamValidate()).IsSaved);
+            Assert.Equal(2, saved.PrescriptionObjectViolation.Count);
+            Assert.Contains(violation, saved.PrescriptionObjectViolation);
+
+            var result = Save(saved, ExecuteType.ToSave, Updated("{\"Id\": " + violation.Id + ", \"ViolationType\": [{\"Id\": 2}]}"));
+            Assert.True(result.IsSaved, result.Message);
+            Assert.Equal(2, violation.ViolationType.Single().Id);
+
+            result = Save(saved, ExecuteType.ToSave, "{\"DeletedViolations\": [{\"Id\": " + violation.Id + "}]}");
+            Assert.True(result.IsSaved, result.Message);
+            Assert.DoesNotContain(violation, saved.PrescriptionObjectViolation);
+            Assert.DoesNotContain(violation, uow.Items<PrescriptionObjectViolation>());
+        }
+
+        [Fact]
         public void ValidatesWithOldRuleWithoutViolationsAndWithNewRuleWithThem()
         {
             Assert.Equal("Необходимо заполнить заводской номер или ГРЗ.", Save(CreateForm(), ExecuteType.ToAdd, "{}").Message);
@@ -195,6 +219,8 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Tests
             Assert.Equal(1, violation.TypeMachinery_Id);
             Assert.Equal("Неподдерживаемый тип нарушения", Assert.Throws<Exception>(() =>
                 bll.GetItemForCreate(new PrescriptionObjectViolationCreateParam { AdministrativePrescription_Id = prescription.Id, TypeMachinery_Id = 4 })).Message);
+            Assert.Equal("Отсутствует идентификатор предписания", Assert.Throws<Exception>(() =>
+                bll.GetItemForCreate(new PrescriptionObjectViolationCreateParam { TypeMachinery_Id = 1 })).Message);
 
             violation.Car_Id = car.Id;
             violation.Mark = "КАМАЗ";

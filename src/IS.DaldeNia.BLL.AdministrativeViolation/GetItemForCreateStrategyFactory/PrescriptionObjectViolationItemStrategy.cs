@@ -27,7 +27,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.GetItemForCreateStrategyFactor
 
             if (castParam.AdministrativePrescription_Id == null || castParam.AdministrativePrescription_Id == 0)
             {
-                throw new Exception("Отсутствует идентификатор предостережения");
+                throw new Exception("Отсутствует идентификатор предписания");
             }
 
             var item = base.Get();
