@@ -56,14 +56,9 @@ namespace IS.DaldeNia.Platform.DAL.Common
             Set(entity.GetType()).Remove(entity);
             foreach (var stored in Stored())
             {
-                foreach (var property in Properties(stored.GetType()))
+                foreach (var collection in CollectionsFor(stored, entity))
                 {
-                    var elementType = ElementType(property);
-                    var collection = property.GetValue(stored);
-                    if (elementType != null && collection != null && elementType.IsInstanceOfType(entity))
-                    {
-                        CollectionType(property).GetMethod("Remove").Invoke(collection, new object[] { entity });
-                    }
+                    CollectionType(collection).GetMethod("Remove").Invoke(collection.GetValue(stored), new object[] { entity });
                 }
             }
         }
@@ -77,18 +72,18 @@ namespace IS.DaldeNia.Platform.DAL.Common
                 {
                     var referenceProperty = properties.FirstOrDefault(x => x.Name + "_Id" == idProperty.Name);
                     var reference = referenceProperty?.GetValue(stored) as Entity;
-                    var storedReference = reference == null ? null : Set(reference.GetType()).FirstOrDefault(x => x.Id == reference.Id);
-                    if (storedReference != null)
-                    {
-                        referenceProperty.SetValue(stored, storedReference);
-                        foreach (var collection in Properties(storedReference.GetType()).Where(x => ElementType(x)?.IsInstanceOfType(stored) == true))
-                        {
-                            CollectionType(collection).GetMethod("Add").Invoke(collection.GetValue(storedReference), new object[] { stored });
-                        }
-                    }
                     if (reference != null)
                     {
                         idProperty.SetValue(stored, reference.Id);
+                        var storedReference = Set(reference.GetType()).FirstOrDefault(x => x.Id == reference.Id);
+                        if (storedReference != null)
+                        {
+                            referenceProperty.SetValue(stored, storedReference);
+                            foreach (var collection in CollectionsFor(storedReference, stored))
+                            {
+                                CollectionType(collection).GetMethod("Add").Invoke(collection.GetValue(storedReference), new object[] { stored });
+                            }
+                        }
                     }
                 }
             }
@@ -147,6 +142,14 @@ namespace IS.DaldeNia.Platform.DAL.Common
         {
             var type = property.PropertyType;
             return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(ICollection<>) ? type.GetGenericArguments()[0] : null;
+        }
+
+        /// <summary>
+        /// Коллекции owner, в которых может стоять item
+        /// </summary>
+        private static IEnumerable<PropertyInfo> CollectionsFor(Entity owner, Entity item)
+        {
+            return Properties(owner.GetType()).Where(x => ElementType(x)?.IsInstanceOfType(item) == true && x.GetValue(owner) != null);
         }
 
         private static Type CollectionType(PropertyInfo property)
