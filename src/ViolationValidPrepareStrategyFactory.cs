@@ -22,7 +22,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Admonishment.Violation
 
         public IValidPrepareStrategy GetStrategy(AdmonishmentObjectViolation item)
         {
-            switch ((TypeMachineryEnum)item?.TypeMachinery_Id)
+            switch ((TypeMachineryEnum?)item?.TypeMachinery_Id)
             {
                 case TypeMachineryEnum.Attraction:
                     return _attractionStrategy.Value;

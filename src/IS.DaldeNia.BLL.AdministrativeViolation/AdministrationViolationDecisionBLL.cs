@@ -66,7 +66,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation
                 return result;
             }
 
-            if (item.PerfomanceDate != null && item.ActivateDate != null)
+            if (item.PerfomanceDate != null && item.ResolutionCreatingDatetime != null)
             {
                 if (DateHelper.StartOfDay(item.PerfomanceDate) < DateHelper.StartOfDay(item.ResolutionCreatingDatetime))
                 {

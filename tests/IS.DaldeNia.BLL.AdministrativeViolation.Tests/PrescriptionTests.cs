@@ -208,6 +208,28 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Tests
         }
 
         [Fact]
+        public void ProtocolIsLinkedToPrescriptionWithNoneAndAnotherIsRefusedWhileLinked()
+        {
+            var prescription = StoredPrescription();
+            var first = Store(new Core.Data.AdministrativeViolation { ProtocolSerieNumber = "АП 1" });
+            var second = Store(new Core.Data.AdministrativeViolation { ProtocolSerieNumber = "АП 2" });
+            ResultSave Link(params Core.Data.AdministrativeViolation[] protocols)
+            {
+                var posted = new AdministrativePrescription { Id = prescription.Id, Person_Id = person.Id, Inspectorate_Id = OwnInspectorateId, GrzNumber = "А001АА" };
+                foreach (var protocol in protocols)
+                {
+                    posted.AdministrativeViolation.Add(new Core.Data.AdministrativeViolation { Id = protocol.Id });
+                }
+                return Save(posted, ExecuteType.ToSave, "");
+            }
+
+            Assert.True(Link(first).IsSaved);
+            Assert.Same(first, prescription.AdministrativeViolation.Single());
+            Assert.StartsWith("Для выбранного предписания уже создана связь с протоколом № АП 1", Link(first, second).Message);
+            Assert.Same(first, prescription.AdministrativeViolation.Single());
+        }
+
+        [Fact]
         public void ViolationObjectFormIsOfStoredPrescriptionAndSaveIsRefusedForAnotherInspectorate()
         {
             var prescription = StoredPrescription(9);

@@ -30,6 +30,10 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Tests
             {
                 ActivateDate = Day, MaxPerfomanceDate = Day.AddDays(-1)
             }));
+            Assert.Equal("\"Дата исполнения\" меньше, чем \"Дата выдачи постановления\"", SaveProtocol(new AdministrationViolationDecision
+            {
+                ResolutionCreatingDatetime = Day, PerfomanceDate = Day.AddDays(-1)
+            }));
             Assert.Empty(uow.Items<Core.Data.AdministrativeViolation>());
             Assert.Equal("сохранён", SaveProtocol(new AdministrationViolationDecision
             {

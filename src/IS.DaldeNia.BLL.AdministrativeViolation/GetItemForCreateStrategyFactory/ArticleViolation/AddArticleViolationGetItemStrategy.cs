@@ -18,14 +18,14 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.GetItemForCreateStrategyFactor
 
             if (dao is IArticleViolationsDAO)
             {
-                item.Id = ((IArticleViolationsDAO)dao).GetNewId();
+                created.Id = ((IArticleViolationsDAO)dao).GetNewId();
             }
             else
             {
                 throw new Exception("Класс CRUD не является IArticleViolationsDAO.");
             }
 
-            item.IsCustomerArticle = true;
+            created.IsCustomerArticle = true;
 
             return created;
         }

@@ -24,7 +24,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription.Violation
 
         public IValidPrepareStrategy GetStrategy(PrescriptionObjectViolation item)
         {
-            switch((TypeMachineryEnum)item?.TypeMachinery_Id.Value)
+            switch((TypeMachineryEnum?)item?.TypeMachinery_Id)
             {
                 case TypeMachineryEnum.Attraction:
                     return _attractionStrategy.Value;

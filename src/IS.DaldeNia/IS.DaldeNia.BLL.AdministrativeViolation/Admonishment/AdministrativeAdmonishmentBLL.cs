@@ -130,6 +130,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Admonishment
                 var saveResult = violationBll.SaveWithPrepareItem(item, executeType, queryParamDeserialize, new BaseParamValidate());
                 if (saveResult.IsSaved)
                 {
+                    result.Item.AdmonishmentObjectViolation.Remove(item);
                     result.Item.AdmonishmentObjectViolation.Add((AdmonishmentObjectViolation)saveResult.Item);
                 }
                 else

@@ -121,8 +121,8 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription
                 {
                     prepResult.AddError($"Для выбранного предписания уже создана связь с протоколом № {foundProtocol.ProtocolSerieNumber} от {foundProtocol.OperationDate}.\r\n"
                         + $"Для создания связи с другим протоколом необходимо удалить связь с текущим");
+                    return;
                 }
-                return;
             }
 
             var activeProtocols = jsonItem.AdministrativeViolation?.Count > 0
@@ -140,7 +140,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription
             System.Collections.Generic.ICollection<Core.Data.AdministrativeViolation> right
         )
         {
-            return left.Select(x => x.Id).Distinct()
+            return left.Concat(right).Select(x => x.Id).Distinct()
                 .All(id =>
                     left.Count(x => x.Id == id) == right.Count(x => x.Id == id)
             );
