@@ -15,16 +15,3 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription
         PrepareItemResult<AdministrativePrescription> Prepare(PrepareItemResult<AdministrativePrescription> prepResult, AdministrativePrescription jsonItem, ExecuteType executeType);
     }
 }
-
-namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription.Validation.Interfaces
-{
-    internal interface IPrescriptionValidationStrategy
-    {
-        ValidateResult Validate(AdministrativePrescription item, ValidateResult result, BaseParamValidate baseParamValidate);
-    }
-
-    internal interface IPrescriptionValidationStrategyFactory
-    {
-        IPrescriptionValidationStrategy GetStrategy(AdministrativePrescription item);
-    }
-}
