@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Core.Data.Enums;
 using IS.DaldeNia.DAL.Attraction;
 using IS.DaldeNia.DAL.NSI;
 using IS.DaldeNia.Platform.BLL;
@@ -72,8 +73,8 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation
 
         public void FillAttractionBeforeSave(PresentmentObjectViolation item, long? attractionMark_Id)
         {
-            item.TypeMachinery_Id = 3;
-            item.TypeMachinery = GetTypeMachineryById(3);
+            item.TypeMachinery_Id = (long)TypeMachineryEnum.Attraction;
+            item.TypeMachinery = GetTypeMachineryById((long)TypeMachineryEnum.Attraction);
 
             if (attractionMark_Id.HasValue)
             {

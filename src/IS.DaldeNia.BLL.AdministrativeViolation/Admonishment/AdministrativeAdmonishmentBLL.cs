@@ -50,7 +50,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Admonishment
                 UpdateViolationsList(result, jsonItem, queryParamDeserialize);
             }
 
-            var specialDocument = ((Operation)result.Item).OperationSpecialDocument.Where(x => (x.SpecialDocumentType_Id.HasValue ? x.SpecialDocumentType_Id : x.SpecialDocumentType.Id) == PlatformSpecialDocumentTypeConsts.AdministrativeAdmonishment).FirstOrDefault();
+            var specialDocument = result.Item.OperationSpecialDocument.Where(x => (x.SpecialDocumentType_Id.HasValue ? x.SpecialDocumentType_Id : x.SpecialDocumentType.Id) == PlatformSpecialDocumentTypeConsts.AdministrativeAdmonishment).FirstOrDefault();
             if (specialDocument != null)
             {
                 result.Item.AdmonishmentSerie = specialDocument.SpecialDocument.SpecialDocumentBlock.Serie;

@@ -13,15 +13,15 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.CheckRightItem
         public bool CheckInspectorateCRUDRights<T>(Inspector inspector, T item, out Nullable<long> itemInspectorate_Id)
         {
             AdmonishmentObjectViolation observeObject = item as AdmonishmentObjectViolation;
-            AdministrativeAdmonishment administrativePrescription = observeObject?.AdministrativeAdmonishment;
+            AdministrativeAdmonishment administrativeAdmonishment = observeObject?.AdministrativeAdmonishment;
      
             if (observeObject == null)
                 throw new Exception("Объект для проверки прав не относится к типу нарушений адм. предупреждений");
 
-            if (administrativePrescription == null)
+            if (administrativeAdmonishment == null)
                 throw new Exception("В объекте для проверки отсутствует ссылка на адм. предупреждение");
 
-            return new BaseValidateRightItem().CheckInspectorateCRUDRights(inspector, administrativePrescription, out itemInspectorate_Id);
+            return new BaseValidateRightItem().CheckInspectorateCRUDRights(inspector, administrativeAdmonishment, out itemInspectorate_Id);
         }
         
         public string GetErrorMessage()

@@ -15,7 +15,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.GetItemForCreateStrategyFactor
 
         protected override IGetItemForCreateStrategy<ArticleViolations> GetStrategy()
         {
-            return new CustomArticleViolationtItemStrategy(uow, param);
+            return new CustomArticleViolationItemStrategy(uow, param);
         }
     }
 }

@@ -95,7 +95,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription
 
         private long TryGetPersonType(AdministrativePrescription prescription)
         {
-            PersonView? personView = null;
+            PersonView personView = null;
             if (prescription.Person_Id is not null)
             {
                 personView = _personViewDao.GetById(prescription.Person_Id.Value);

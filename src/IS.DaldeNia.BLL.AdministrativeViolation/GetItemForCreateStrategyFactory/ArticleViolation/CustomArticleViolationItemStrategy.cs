@@ -10,9 +10,9 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.GetItemForCreateStrategyFactor
     /// <summary>
     /// Стратегия получения статьи нарушения в форме добавлении
     /// </summary>
-    public class CustomArticleViolationtItemStrategy : DefaultItemStrategy<ArticleViolations>
+    public class CustomArticleViolationItemStrategy : DefaultItemStrategy<ArticleViolations>
     {
-        public CustomArticleViolationtItemStrategy(UnitOfWorkBase uow, ICreateParam createParam)
+        public CustomArticleViolationItemStrategy(UnitOfWorkBase uow, ICreateParam createParam)
             : base(uow, createParam)
         {
         }
