@@ -44,7 +44,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation
 
         protected override SortingValue DefaultSortGetAll()
         {
-            return new SortingValue("Title", OrderType.Asc);
+            return new SortingValue("Title", OrderType.Ascending);
         }
     }
 }

@@ -23,9 +23,9 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation
         public ArticleViolationsBLL(List<UserRights> userRights, UnitOfWorkBase uow)
             : base(userRights, uow, new OnlyMainInspectorateValidateRightItem())
         {
-            GetItemStrategyFactory().ReplaceStrategy(Platform.Core.Data.Enum.ExecuteType.Create,
+            GetItemStrategyFactory().ReplaceStrategy(Platform.Core.Data.Enum.ExecuteType.ToAdd,
                 new AddArticleViolationGetItemStrategy(GetCRUDDAO(), uow));
-            GetItemStrategyFactory().ReplaceStrategy(Platform.Core.Data.Enum.ExecuteType.Edit,
+            GetItemStrategyFactory().ReplaceStrategy(Platform.Core.Data.Enum.ExecuteType.ToSave,
                 new EditArticleViolationGetItemStrategy(GetCRUDDAO(), uow));
         }
 
@@ -41,7 +41,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation
 
         protected override SortingValue DefaultSortGetAll()
         {
-            return new SortingValue("PersonTypeArticleViolationsNumber", OrderType.Asc);
+            return new SortingValue("PersonTypeArticleViolationsNumber", OrderType.Ascending);
         }
 
         public override ValidateResult IsValidate(ArticleViolations item, BaseParamValidate baseParamValidate)

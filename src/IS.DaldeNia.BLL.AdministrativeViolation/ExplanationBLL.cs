@@ -42,7 +42,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation
 
         protected override SortingValue DefaultSortGetAll()
         {
-            return new SortingValue("Name", OrderType.Asc);
+            return new SortingValue("Name", OrderType.Ascending);
         }
     }
 }

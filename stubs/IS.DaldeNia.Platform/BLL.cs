@@ -35,7 +35,6 @@ namespace IS.DaldeNia.Platform.BLL
     public enum OrderType
     {
         Ascending,
-        Asc = Ascending,
         Descending
     }
 

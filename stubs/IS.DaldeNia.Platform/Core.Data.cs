@@ -71,16 +71,12 @@ namespace IS.DaldeNia.Platform.Core.Data.Domain.Common
 namespace IS.DaldeNia.Platform.Core.Data.Enum
 {
     /// <summary>
-    /// Вид действия: Insert и Create означают добавление, Update и Edit - изменение
+    /// Вид действия: добавление, изменение, удаление
     /// </summary>
     public enum ExecuteType
     {
         ToAdd = 1,
-        Insert = ToAdd,
-        Create = ToAdd,
         ToSave = 2,
-        Update = ToSave,
-        Edit = ToSave,
         ToDelete = 3
     }
 }

@@ -34,7 +34,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Admonishment
 
         protected override SortingValue DefaultSortGetAll()
         {
-            return new SortingValue(nameof(AdministrativeAdmonishment.ViolationDate), OrderType.Asc);
+            return new SortingValue(nameof(AdministrativeAdmonishment.ViolationDate), OrderType.Ascending);
         }
 
         protected override IGetItemForCreateStrategyFactory<AdministrativeAdmonishment> GetCreateItemStrategyFactory(ICreateParam param)
@@ -105,11 +105,11 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Admonishment
                     {
                         AdmonishmentObjectViolation update = dbList[index];
                         update.ViolationType = item.ViolationType;
-                        SaveViolation(prepResult, ExecuteType.Update, update, violationBll, queryParamDeserialize);
+                        SaveViolation(prepResult, ExecuteType.ToSave, update, violationBll, queryParamDeserialize);
                     }
                     else
                     {
-                        SaveViolation(prepResult, ExecuteType.Create, item, violationBll, queryParamDeserialize);
+                        SaveViolation(prepResult, ExecuteType.ToAdd, item, violationBll, queryParamDeserialize);
                     }
                 }
             }

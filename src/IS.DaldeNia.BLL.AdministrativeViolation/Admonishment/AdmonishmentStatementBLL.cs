@@ -29,7 +29,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Admonishment
 
         protected override SortingValue DefaultSortGetAll()
         {
-            return new SortingValue("Title", OrderType.Asc);
+            return new SortingValue("Title", OrderType.Ascending);
         }
 
         public override ValidateResult IsValidate(AdministrativeAdmonishmentStatementTemplate item, BaseParamValidate baseParamValidate)

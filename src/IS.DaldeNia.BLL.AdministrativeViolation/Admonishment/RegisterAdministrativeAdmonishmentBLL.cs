@@ -26,7 +26,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Admonishment
 
         protected override SortingValue DefaultSortGetAll()
         {
-            return new SortingValue(nameof(AdministrativeAdmonishment.ViolationDate), OrderType.Asc);
+            return new SortingValue(nameof(AdministrativeAdmonishment.ViolationDate), OrderType.Ascending);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace IS.DaldeNia.BLL.AdministrativeViolation.Prescription
             var adminViolDao = GetDAOFactory().GetDAO<AdministrativeViolationDAO>();
 
             var getItemStrategy = new AddAdministrativePrescriptionGetItemStrategy(GetCRUDDAO(), uow, typePersonDao);
-            GetItemStrategyFactory().ReplaceStrategy(ExecuteType.Insert, getItemStrategy);
+            GetItemStrategyFactory().ReplaceStrategy(ExecuteType.ToAdd, getItemStrategy);
 
             _validationStratFac = new PrescriptionValidationStrategyFactory(personDao);
             _preparer = new PrescriptionPreparer(adminViolDao, personDao);
